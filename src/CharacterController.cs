@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using Framework;
 using UnityEngine;
 
 public class CharacterController : MonoBehaviour
@@ -16,7 +17,7 @@ public class CharacterController : MonoBehaviour
 
     void Awake()
     {
-
+        MainProgram.Instance.eventMgr.AddListener("getHurt", getHurt);
     }
     // Start is called before the first frame update
     void Start()

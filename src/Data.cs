@@ -13,6 +13,8 @@ public class Data : ScriptableObject
     void Awake()
     {
         MainProgram.Instance.eventMgr.AddListener<equipment>("addEquipmentBag", addEquipmentBag);
+        MainProgram.Instance.eventMgr.AddListener<float>("setExtraCountdown", setExtraCountdown);
+        MainProgram.Instance.eventMgr.AddListener<float>("setExtraCutter", setExtraCutter);
 
         resetData();
     }
@@ -48,6 +50,17 @@ public class Data : ScriptableObject
     {
         // Duplicates are kept. The same asset added twice counts twice in setExtra.
         equipmentBag.Add(_equipment);
+    }
+
+    // equipList.CaculateEquipEffect 发送的装备加成
+    public void setExtraCountdown(float value)
+    {
+        extraCountdownSum += value;
+    }
+
+    public void setExtraCutter(float value)
+    {
+        extraCutterSum += value;
     }
 
     [Header("NPC状态条")]

@@ -2,11 +2,6 @@ using XNode;
 using static UnityEngine.Debug;
 
 
-/// <summary>
-/// How a dialogue ends. Every new EndNode starts as none.
-/// </summary>
-public enum EndType { none,nextDialog,audio,profileSuccess, profileFail}
-
 // 对话结束节点，派发在ProcessDialogue的NextNode；跳转下一个对话之前要做的准备
 [CreateNodeMenu("EndNode")]
 public class EndNode : Node

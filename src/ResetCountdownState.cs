@@ -8,14 +8,20 @@ public class ResetCountdownState : BaseTurnState
     // 进入状态：重置倒计时/清空回合临时数据
     public override void OnEnterState()
     {
-        // A pass-through state that exists only to return to TurnStartState on the next update.
+        // A pass-through state that returns to TurnStartState, or settles, on the next update.
         Debug.Log("【倒计时重置】完成上一回合数据清理，准备启动下一轮回合...");
     }
 
     // 状态运行：重置完成，切回回合开始状态
     public override void OnUpdateState()
     {
-        // Switching from update rather than enter keeps one state change per frame.
+        // Switching from update rather than enter keeps one state change per frame. After the last
+        // node the round settles, on the same condition as WaitCountdownState.
+        if (fsmManager.CheckGlobalSettleCondition() || fsmManager.data.npcStatusValue <= 0)
+        {
+            fsmManager.SwitchState(fsmManager.GlobalSettleState);
+            return;
+        }
         fsmManager.SwitchState(fsmManager.TurnStartState);
     }
 

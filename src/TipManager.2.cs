@@ -6,7 +6,7 @@ using static UnityEngine.UI.CanvasScaler;
 /// <summary>
 /// Global tooltip owner that also toggles the flow and equip panels when the matching events fire.
 /// </summary>
-public class TipManager : MonoBehaviour
+public partial class TipManager : MonoBehaviour
 {
     // 全局单例
     public static TipManager Instance { get; private set; }
@@ -27,6 +27,9 @@ public class TipManager : MonoBehaviour
     private RectTransform tipRect;
     private Canvas canvas;
 
+    /// <summary>
+    /// A second TipManager destroys its whole GameObject, not just this component.
+    /// </summary>
     private void Awake()
     {
         // 单例初始化
@@ -62,20 +65,6 @@ public class TipManager : MonoBehaviour
             // for a hidden tip.
             FollowMouse();
         }
-    }
-
-    // 显示提示（外部调用）
-    public void ShowTip(string content)
-    {
-        // Text is set before activation so the first visible frame already shows the new content.
-        tipText.text = content;
-        tipPanel.SetActive(true);
-    }
-
-    // 隐藏提示
-    public void HideTip()
-    {
-        tipPanel.SetActive(false);
     }
 
     // 跟随鼠标

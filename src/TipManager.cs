@@ -1,27 +1,11 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TipManager : MonoBehaviour
+public partial class TipManager : MonoBehaviour
 {
-    public static TipManager Instance { get; private set; }  // 单例
-
     [Header("核心组件")]
     public GameObject tipCanvas;      // 提示框容器（需Canvas）
-    public Text tipText;              // 显示描述的文本
     public CanvasGroup canvasGroup;   // 用于透明度控制
-
-    /// <summary>
-    /// A second TipManager destroys its whole GameObject, not just this component.
-    /// </summary>
-    private void Awake()
-    {
-        // 单例初始化
-        if (Instance == null) Instance = this;
-        else { Destroy(gameObject); return; }
-
-        // Only alpha changes here. The active state and blocksRaycasts are left as they are.
-        HideTip();  // 初始隐藏
-    }
 
     // 显示提示
     public void ShowTip(string content)
@@ -34,15 +18,17 @@ public class TipManager : MonoBehaviour
         // 240. Newlines count as characters.
         panelRect.sizeDelta = new Vector2(content.Length * 20 , panelRect.sizeDelta.y); // 水平改变
 
+        // Text is set before activation so the first visible frame already shows the new content.
         tipText.text = content;
         canvasGroup.alpha = 1;  // 完全显示
-        
+        tipPanel.SetActive(true);
     }
 
     // 隐藏提示
     public void HideTip()
     {
         canvasGroup.alpha = 0;  // 完全隐藏
+        tipPanel.SetActive(false);
     }
 }
 

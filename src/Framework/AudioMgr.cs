@@ -43,12 +43,12 @@ public class AudioMgr : Mgr
         effects.Play();
     }
     /// <summary>
-    /// Uses the music source found by effectTrigger, so an effect must have played first. The
-    /// control words still go on to a bundle lookup, which logs an error and returns when no clip
-    /// of that name exists.
+    /// Looks the music source up on first use, as effectTrigger does. The control words still go
+    /// on to a bundle lookup, which logs an error and returns when no clip of that name exists.
     /// </summary>
     public void PlayBGM(string name)
     {
+        FindGlobalBGM();
         // 暂停/停止操作（可选）
         if (name == "pause")
         {
@@ -76,6 +76,16 @@ public class AudioMgr : Mgr
     // 停止BGM
     public void StopBGM()
     {
+        FindGlobalBGM();
+        globalBGM.Stop();
+    }
+
+    private void FindGlobalBGM()
+    {
+        if (globalBGM == null)
+        {
+            globalBGM = GameObject.Find("global").GetComponent<AudioSource>();
+        }
     }
 }
 }

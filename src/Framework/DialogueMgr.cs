@@ -26,6 +26,8 @@ public class DialogueMgr : Mgr
     {
 
         MainProgram.Instance.eventMgr.AddListener("PlayNode", PlayNode);
+        MainProgram.Instance.eventMgr.AddListener<Node>("setCurrentNode", setCurrentNode);
+        MainProgram.Instance.eventMgr.AddListener("startDialogue", StartDialogue);
         atlas = MainProgram.Instance.aBloaderMgr.getAsset("characterimg", "character") as SpriteAtlas;
     }
     // ========== 对话系统方法 ==========
@@ -33,6 +35,7 @@ public class DialogueMgr : Mgr
     {
         MainProgram.Instance.eventMgr.TriggerEvent("cleanButton");
         CurrentNodeGraph = GetGraph(GraphName);
+        if (CurrentNodeGraph == null) return;
         Debug.Log("正在读取章节：" + CurrentNodeGraph.name);
 
 
@@ -52,6 +55,7 @@ public class DialogueMgr : Mgr
     public void StartDialogue()
     {
         CurrentNodeGraph = GetGraph(MainProgram.Instance.gameSLMgr.saveData.GraphName);
+        if (CurrentNodeGraph == null) return;
         Debug.Log("正在读取章节：" + CurrentNodeGraph.name);
         Node startNode = GetNode(CurrentNodeGraph, MainProgram.Instance.gameSLMgr.saveData.graphNode);
         MainProgram.Instance.eventMgr.TriggerEvent("cleanButton");
@@ -118,8 +122,8 @@ public class DialogueMgr : Mgr
     }
 
     /// <summary>
-    /// Needs at least as many buttons as options. Listeners are added on every call, so they pile
-    /// up unless cleanButton removes them.
+    /// Needs at least as many buttons as options. A button's earlier listeners are taken off
+    /// before the new one is added.
     /// </summary>
     public void playOption(Options option)
     {
@@ -129,6 +133,7 @@ public class DialogueMgr : Mgr
             var button= DialogManager.instance.button[i];
             button.SetActive(true);
             button.GetComponentInChildren<TextMeshProUGUI>().text = item;
+            button.GetComponentInChildren<Button>().onClick.RemoveAllListeners();
             button.GetComponentInChildren<Button>().onClick.AddListener(()=>OnSelect(option, button));
          
             i++;

@@ -1,3 +1,6 @@
+/// <summary>
+/// How a dialogue ends. Every new EndNode starts as none.
+/// </summary>
 public enum EndType
 {
     fadeout = 0,

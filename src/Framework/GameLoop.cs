@@ -55,6 +55,7 @@ public class GameLoop : MonoBehaviour
                 return;
         }
 
+        cha = new Player("player");
         MainProgram.Instance.eventMgr.AddListener("showEnd",showEnd);
         DontDestroyOnLoad(this.gameObject);
 
