@@ -32,4 +32,17 @@ public abstract class GameTest
     protected T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 
     protected string Text(string name) => Find<TMPro.TMP_Text>(name).text;
+
+    /// <summary>A new object: a root starts inactive, so that its fields are set before it wakes.</summary>
+    protected static GameObject Obj(string name, GameObject parent = null, bool ui = false)
+    {
+        var go = new GameObject(name);
+        if (parent == null) go.SetActive(false);
+        else go.transform.SetParent(parent.transform);
+        if (ui) go.AddComponent<RectTransform>();
+        return go;
+    }
+
+    protected static T Private<T>(object target, string field) =>
+        (T)target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
 }

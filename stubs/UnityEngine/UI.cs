@@ -185,8 +185,8 @@ namespace DG.Tweening
             {
                 if (!target) return false;
                 elapsed += Time.deltaTime;
-                float t = Mathf.Clamp(elapsed / duration, 0, 1);
-                target.color.a = start + (endValue - start) * t;
+                float t = elapsed + 1e-4f >= duration ? 1 : elapsed / duration;
+                target.color.a = t < 1 ? start + (endValue - start) * t : endValue;
                 return t < 1;
             });
             return tween;
