@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 public class Host
 {
     public readonly Scene scene;
-    readonly Dictionary<Object, string> shown = new Dictionary<Object, string>();
+    readonly Dictionary<TMP_Text, string> shown = new Dictionary<TMP_Text, string>();
     Vector2 velocity;
 
     public Host(Scene scene)
@@ -114,13 +114,11 @@ public class Host
 
     void Report()
     {
-        var texts = Object.FindObjectsOfType<TMP_Text>().Select(t => (t as Object, t.text))
-            .Concat(Object.FindObjectsOfType<Text>().Select(t => (t as Object, t.text)));
-        foreach (var (label, text) in texts)
+        foreach (var label in Object.FindObjectsOfType<TMP_Text>())
         {
-            if (shown.TryGetValue(label, out var old) && old == text) continue;
-            shown[label] = text;
-            if (!string.IsNullOrEmpty(text) || old != null) Console.WriteLine("  " + label.name + ": " + text);
+            if (shown.TryGetValue(label, out var old) && old == label.text) continue;
+            shown[label] = label.text;
+            if (!string.IsNullOrEmpty(label.text) || old != null) Console.WriteLine("  " + label.name + ": " + label.text);
         }
         var now = scene.player.GetComponent<Rigidbody2D>().velocity;
         if (now != velocity) Console.WriteLine("  player velocity: " + now);

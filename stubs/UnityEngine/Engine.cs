@@ -209,7 +209,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Return = 13,
         Space = 32,
         F = 102,

@@ -31,8 +31,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => base.GetHashCode();
 
-        public override string ToString() => name + " (" + GetType().Name + ")";
-
         public static void Destroy(Object obj)
         {
             if (!IsNull(obj)) Engine.destroyQueue.Add(obj);
@@ -83,7 +81,6 @@ namespace UnityEngine
 
         public Transform transform { get; internal set; }
         public string tag { get; set; } = "Untagged";
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => !destroyed && active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 

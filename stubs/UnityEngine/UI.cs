@@ -18,11 +18,6 @@ namespace UnityEngine.Events
         [NonSerialized] internal List<Delegate> calls = new List<Delegate>();
 
         public void RemoveAllListeners() => calls.Clear();
-
-        protected void InvokeAll(params object[] args)
-        {
-            foreach (var call in calls.ToArray()) call.DynamicInvoke(args);
-        }
     }
 
     [Serializable]
@@ -109,11 +104,6 @@ namespace UnityEngine.UI
         public float fillAmount = 1;
     }
 
-    public class Text : Graphic
-    {
-        public string text;
-    }
-
     public class Button : EventSystems.UIBehaviour
     {
         public UnityEvent onClick = new UnityEvent();
@@ -161,7 +151,6 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset = 0,
         Linear = 1,
     }
 
