@@ -124,11 +124,7 @@ namespace UnityEngine
 
         static void Deactivate(GameObject go)
         {
-            foreach (var script in go.components.OfType<MonoBehaviour>().ToArray())
-            {
-                SetEnabled(script, false);
-                coroutines.ForEach(c => c.done |= c.owner == script);
-            }
+            foreach (var script in go.components.OfType<MonoBehaviour>().ToArray()) Deactivate(script);
             foreach (var child in go.transform.children.ToArray())
             {
                 if (child.gameObject.activeSelf) Deactivate(child.gameObject);
