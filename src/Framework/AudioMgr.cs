@@ -31,10 +31,7 @@ public class AudioMgr : Mgr
     /// </summary>
     public void effectTrigger(string name)
     {
-        if(globalBGM == null)
-        {
-            globalBGM = GameObject.Find("global").GetComponent<AudioSource>();
-        }
+        FindGlobalBGM();
         if (effects == null)
         {
             effects = GameObject.Find("effects").GetComponent<AudioSource>();
