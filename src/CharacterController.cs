@@ -14,10 +14,12 @@ public class CharacterController : MonoBehaviour
     public float fallForce = 3f;
 
     private bool isVerticalMoving = false;
+    private float originalSpeed;
 
     void Awake()
     {
         MainProgram.Instance.eventMgr.AddListener("getHurt", getHurt);
+        originalSpeed = moveSpeed;
     }
     // Start is called before the first frame update
     void Start()
@@ -101,9 +103,9 @@ public class CharacterController : MonoBehaviour
     IEnumerator hurt()
     {
         float duration = 0;
-        float originalSpeed = moveSpeed;
         // Rewrites moveSpeed every frame for about 5 s, so any other change during that time is
-        // overwritten. Example: 5 becomes 2.5, then returns to 5.
+        // overwritten. Example: 5 becomes 2.5, then returns to 5. The speed to restore is taken
+        // once in Awake, so a hurt that comes during another also ends at 5.
         while (duration <= 5f)
         {
             moveSpeed = originalSpeed * 0.5f;

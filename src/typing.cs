@@ -47,6 +47,8 @@ public class typing : MonoBehaviour
             streak = 0;
 
         HandleKeyboardInput();
+        scoreText.text = score.ToString(); // 显示分数
+        streakText.text = streak.ToString(); // 显示连击数
         UpdateTextColor();
         CheckGameOver();
     }

@@ -15,7 +15,6 @@ namespace XNode
         {
             var node = CreateInstance<T>();
             node.name = typeof(T).Name;
-            node.graph = this;
             nodes.Add(node);
             return node;
         }
@@ -23,7 +22,6 @@ namespace XNode
 
     public class Node : ScriptableObject
     {
-        public NodeGraph graph;
         [SerializeField] List<NodePort> ports = new List<NodePort>();
 
         public NodePort AddInputPort(string fieldName) => AddPort(fieldName, false);

@@ -25,17 +25,19 @@ public class ComponentTests : GameTest
     public void TypingScoresByStreakBreaksItOnAWrongKeyOrASecondIdleAndEnds()
     {
         var game = Labelled<typing>("typing game", (t, label) => t.defaultText = label);
+        game.scoreText = Obj("score", game.gameObject, true).AddComponent<TextMeshProUGUI>();
+        game.streakText = Obj("streak", game.gameObject, true).AddComponent<TextMeshProUGUI>();
         int right = 0, wrong = 0, over = 0;
         game.inputIsCorrect.AddListener(() => right++);
         game.inputIsWrong.AddListener(() => wrong++);
         game.onGameOver.AddListener(() => over++);
         game.gameObject.SetActive(true);
         Do("type Th");
-        Assert.Equal(30, Private<int>(game, "score"));
+        Assert.Equal(("30", "2"), (game.scoreText.text, game.streakText.text));
         Do("type x");
-        Assert.Equal(0, Private<int>(game, "streak"));
+        Assert.Equal("0", game.streakText.text);
         Do("type e", "wait 1", "type  ");
-        Assert.Equal(50, Private<int>(game, "score"));
+        Assert.Equal(("50", "1"), (game.scoreText.text, game.streakText.text));
         Assert.StartsWith("<color=#FFEB04FF>T</color>", game.defaultText.text);
         Do("type quick brown fox jumps over the lazy dog.");
         Assert.Equal((44, 1, 1), (right, wrong, over));

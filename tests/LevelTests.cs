@@ -29,13 +29,15 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void TheUnsafeBakerHurtsHalvingTheSpeedForAboutFiveSeconds()
+    public void TheUnsafeBakerHurtsHalvingTheSpeedForAboutFiveSecondsEvenTwice()
     {
         Do("touch baker", "hold RightArrow");
         Assert.Equal(2.5f, Body.velocity.x);
-        Do("wait 4.9");
+        Do("leave baker", "wait 2", "touch baker", "wait 2.9");
         Assert.Equal(2.5f, Body.velocity.x);
         Do("wait 0.2");
+        Assert.Equal(2.5f, Body.velocity.x);
+        Do("wait 2");
         Assert.Equal(5, Body.velocity.x);
     }
 

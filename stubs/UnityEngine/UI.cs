@@ -61,31 +61,27 @@ namespace UnityEngine.EventSystems
         public RaycastResult pointerCurrentRaycast;
     }
 
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IPointerEnterHandler : IEventSystemHandler
+    public interface IPointerEnterHandler
     {
         void OnPointerEnter(PointerEventData eventData);
     }
 
-    public interface IPointerExitHandler : IEventSystemHandler
+    public interface IPointerExitHandler
     {
         void OnPointerExit(PointerEventData eventData);
     }
 
-    public interface IBeginDragHandler : IEventSystemHandler
+    public interface IBeginDragHandler
     {
         void OnBeginDrag(PointerEventData eventData);
     }
 
-    public interface IDragHandler : IEventSystemHandler
+    public interface IDragHandler
     {
         void OnDrag(PointerEventData eventData);
     }
 
-    public interface IEndDragHandler : IEventSystemHandler
+    public interface IEndDragHandler
     {
         void OnEndDrag(PointerEventData eventData);
     }
@@ -154,12 +150,7 @@ namespace DG.Tweening
         Linear = 1,
     }
 
-    public class Tween
-    {
-        internal Ease ease = Ease.Linear;
-    }
-
-    public class Tweener : Tween
+    public class Tweener
     {
     }
 
@@ -181,10 +172,6 @@ namespace DG.Tweening
             return tween;
         }
 
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween
-        {
-            t.ease = ease;
-            return t;
-        }
+        public static Tweener SetEase(this Tweener t, Ease ease) => t;
     }
 }
