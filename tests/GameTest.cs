@@ -42,7 +42,4 @@ public abstract class GameTest
         if (ui) go.AddComponent<RectTransform>();
         return go;
     }
-
-    protected static T Private<T>(object target, string field) =>
-        (T)target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
 }
