@@ -272,11 +272,10 @@ namespace UnityEngine
     public class Transform : Component, IEnumerable
     {
         internal readonly List<Transform> children = new List<Transform>();
-        Transform parentTransform;
         [SerializeField] Vector3 m_LocalPosition;
         [SerializeField] Vector3 m_LocalScale = Vector3.one;
 
-        public Transform parent => parentTransform;
+        public Transform parent { get; private set; }
         public int childCount => children.Count;
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
@@ -294,8 +293,8 @@ namespace UnityEngine
         public void SetParent(Transform newParent)
         {
             bool was = gameObject.activeInHierarchy;
-            parentTransform?.children.Remove(this);
-            parentTransform = newParent;
+            parent?.children.Remove(this);
+            parent = newParent;
             newParent?.children.Add(this);
             Engine.ActiveChanged(gameObject, was);
         }
@@ -304,10 +303,10 @@ namespace UnityEngine
 
         internal void CopyTree(Transform old)
         {
-            parentTransform = old.parentTransform;
-            if (parentTransform != null) parentTransform.children[parentTransform.children.IndexOf(old)] = this;
+            parent = old.parent;
+            if (parent != null) parent.children[parent.children.IndexOf(old)] = this;
             children.AddRange(old.children);
-            foreach (var child in children) child.parentTransform = this;
+            foreach (var child in children) child.parent = this;
             m_LocalPosition = old.m_LocalPosition;
             m_LocalScale = old.m_LocalScale;
         }
