@@ -59,9 +59,8 @@ public class Scene
         graph.name = name;
         var start = graph.AddNode<StartNode>();
         var first = Say(graph, name);
-        start.AddOutputPort("Out").Connect(first.GetInputPort("In"));
+        start.GetOutputPort("Out").Connect(first.GetInputPort("In"));
         var options = graph.AddNode<Options>();
-        options.AddInputPort("In");
         first.GetOutputPort("Out").Connect(options.GetInputPort("In"));
         for (int i = 0; i < branches.Length; i++)
         {
@@ -71,7 +70,7 @@ public class Scene
             var end = graph.AddNode<EndNode>();
             end.endType = branches[i].end;
             end.nextGraph = branches[i].next;
-            content.GetOutputPort("Out").Connect(end.AddInputPort("In"));
+            content.GetOutputPort("Out").Connect(end.GetInputPort("In"));
         }
         return graph;
     }
@@ -81,8 +80,6 @@ public class Scene
         var content = graph.AddNode<Content>();
         content.Info = info;
         content.textAsset = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "lines", info + ".txt"))) { name = info };
-        content.AddInputPort("In");
-        content.AddOutputPort("Out");
         return content;
     }
 

@@ -14,8 +14,10 @@ public class Content : Node
     public List<string> Dialogues;
 
     // 输入端口
+    [Input]
     public float In;
     // 输出端口
+    [Output]
     public float Out;
 
     /// <summary>

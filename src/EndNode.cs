@@ -7,6 +7,7 @@ using static UnityEngine.Debug;
 public class EndNode : Node
 {
     // 输入端口，float值，用于传递参数或信号
+    [Input]
     public float In;
     public EndType endType = EndType.none;
     /// <summary>

@@ -36,10 +36,10 @@ public class GlobalSettleState : BaseTurnState
                     // The flag is true when some reward is non-null; it only decides whether the
                     // reward panel shows.
                     isEmpty = true;
+                    // Empty entries stay out of the bag and the reward list.
+                    fsmManager.data.addEquipmentBag(equip);
                 }
-                // Null entries are also passed to addEquipmentBag.
-                fsmManager.data.addEquipmentBag(equip);
-                fsmManager.rewardPtext.text = string.Join("\n", fsmManager.npc.dialogues[fsmManager.npc.turnIndex].rewardEquips.Select(equip => equip.equipName));  
+                fsmManager.rewardPtext.text = string.Join("\n", fsmManager.npc.dialogues[fsmManager.npc.turnIndex].rewardEquips.Where(equip => equip).Select(equip => equip.equipName));  
             }
             if (isEmpty)
             {

@@ -46,8 +46,7 @@ public class NPC_Check : MonoBehaviour
                 // An immediate trigger fires one time, then hides this NPC.
                 hideNPC();
             }
-
-            if(npc.npcType == NPC.NPCType.boss)
+            else if(npc.npcType == NPC.NPCType.boss)
             {
                 MainProgram.Instance.eventMgr.TriggerEvent<NPC>("enterType", npc);
             }

@@ -11,9 +11,11 @@ public class Options : Node
     public string info;
 
     // option选项
+    [Output(dynamicPortList = true)]
     public List<string> options;
 
     // 输入端口，float值，用于传递参数或信号
+    [Input]
     public float In;
 
 

@@ -11,6 +11,7 @@ public class StartNode :Node
     /// </summary>
     public int Date;
     // 输出端口
+    [Output]
     public float Out;
 
 }

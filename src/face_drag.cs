@@ -25,6 +25,7 @@ public class face_drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 
     [SerializeField]
     private Vector2 originalPos;
+    private int moveCount; // 每次移动或抓起加一，旧的移动随之停下
 
     void Awake()
     {
@@ -67,6 +68,7 @@ public class face_drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     {
         // 记录起始位置
         originalPos = rt.position;
+        moveCount++;
 
         Vector3 globalMousePos;
         if (RectTransformUtility.ScreenPointToWorldPointInRectangle(rt, eventData.position, null, out globalMousePos))
@@ -195,6 +197,7 @@ public class face_drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     {
 
         Debug.Log( this.transform.name + "move to" + target.ToString());
+        int moveId = ++moveCount;
         // originalPos is updated at once, so a drag that starts mid-move returns to the new
         // target.
         originalPos = target;
@@ -204,7 +207,7 @@ public class face_drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
         float timer = 0f;
         // Lerp uses the current position with a growing t, so motion eases out and reaches the
         // target by one second at the latest.
-        while (target != rt.position && timer <= duration)
+        while (target != rt.position && timer <= duration && moveId == moveCount)
         {
             timer += Time.deltaTime;
             rt.position = Vector3.Lerp(rt.position, target, timer / duration);

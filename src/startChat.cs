@@ -60,6 +60,7 @@ public class startChat : MonoBehaviour
         // Becoming active resets to the first line, so re-entering the trigger restarts the
         // conversation.
         isDialogueActive = true;
+        StopPrintCoroutine();
         nameText.text = "";
         contentText.text = "";
 
@@ -84,13 +85,14 @@ public class startChat : MonoBehaviour
     private void OnSpaceDown()
     {
 
-        // The first press completes the current line; a second press advances to the next.
+        // The first press completes the current line; a second press advances to the next. Without
+        // canSkipPrint a press is ignored until the line is printed.
         if (isPrinting && canSkipPrint)
         {
             StopPrintCoroutine();
             ShowFullDialogue(dialogueList[currentDialogueIndex]);
         }
-        else
+        else if (!isPrinting)
         {
             // Going past the last line ends the dialogue instead of reading out of range.
             currentDialogueIndex++;

@@ -23,6 +23,7 @@ public class typing : MonoBehaviour
 
     private string playerInput = ""; // 玩家输入的字符串
     private int currentCharIndex = 0; // 当前输入到的字符索引
+    private bool isGameOver = false; // 是否已结束
 
     // 事件
     public UnityEvent inputIsCorrect;
@@ -112,9 +113,10 @@ public class typing : MonoBehaviour
     /// </summary>
     private void CheckGameOver()
     {
-        // This condition stays true once the text is completed.
-        if (currentCharIndex >= targetText.Length)
+        // This condition stays true once the text is completed, so the flag lets it fire once.
+        if (currentCharIndex >= targetText.Length && !isGameOver)
         {
+            isGameOver = true;
             onGameOver.Invoke();
             Debug.Log("Congratulations! You've typed the entire text correctly!");
         }

@@ -1,8 +1,10 @@
 // Small replacement of the xNode graph library (not its code): graphs of nodes joined through named
-// ports. Whoever builds a graph adds the ports and connects them.
+// ports. A field marked [Input] or [Output] gets its port when the node wakes; whoever builds a graph
+// adds the ports of a dynamic port list ("options 0", "options 1" …) and connects them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 namespace XNode
@@ -24,7 +26,27 @@ namespace XNode
     {
         [SerializeField] List<NodePort> ports = new List<NodePort>();
 
-        public NodePort AddInputPort(string fieldName) => AddPort(fieldName, false);
+        [AttributeUsage(AttributeTargets.Field)]
+        public class InputAttribute : Attribute
+        {
+        }
+
+        [AttributeUsage(AttributeTargets.Field)]
+        public class OutputAttribute : Attribute
+        {
+            public bool dynamicPortList;
+        }
+
+        /// <summary>A loaded node already holds its ports; a new one gets them here.</summary>
+        void Awake()
+        {
+            foreach (var field in GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (field.IsDefined(typeof(InputAttribute)) && GetInputPort(field.Name) == null) AddPort(field.Name, false);
+                var output = field.GetCustomAttribute<OutputAttribute>();
+                if (output != null && !output.dynamicPortList && GetOutputPort(field.Name) == null) AddPort(field.Name, true);
+            }
+        }
 
         public NodePort AddOutputPort(string fieldName) => AddPort(fieldName, true);
 

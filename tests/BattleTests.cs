@@ -121,12 +121,14 @@ public class BattleTests : GameTest
         scene.chatNpc.dialogues.Add(ScriptableObject.CreateInstance<type_dialogue>());
         scene.chatNpc.npcType = NPC.NPCType.boss;
         scene.shopNpc.npcType = NPC.NPCType.boss;
+        scene.chatNpc.dialogues[0].rewardEquips.Add(null);
         Intro();
         FirstTurnPerfect();
         GearTurnPerfect();
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
         Assert.IsType<GlobalSettleState>(scene.fsm.CurrentState);
         Assert.Contains(scene.ear, scene.data.equipmentBag);
+        Assert.DoesNotContain(null, scene.data.equipmentBag);
         Assert.True(scene.rewardPanel.activeSelf);
         Assert.Equal("倾听的耳朵", scene.fsm.rewardPtext.text);
         Assert.Equal(1, scene.chatNpc.turnIndex);

@@ -39,7 +39,7 @@ public class ComponentTests : GameTest
         Do("type e", "wait 1", "type  ");
         Assert.Equal(("50", "1"), (game.scoreText.text, game.streakText.text));
         Assert.StartsWith("<color=#FFEB04FF>T</color>", game.defaultText.text);
-        Do("type quick brown fox jumps over the lazy dog.");
+        Do("type quick brown fox jumps over the lazy dog.", "wait 1");
         Assert.Equal((44, 1, 1), (right, wrong, over));
     }
 

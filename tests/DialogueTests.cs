@@ -1,6 +1,7 @@
 using System.IO;
 using Framework;
 using UnityEngine;
+using XNode;
 using Xunit;
 
 public class DialogueTests : GameTest
@@ -22,6 +23,24 @@ public class DialogueTests : GameTest
         Do("click 留下", "wait 1");
         Assert.Single(logs, "播放节点");
         Assert.Equal("我再坐一会儿。", Text("Text"));
+    }
+
+    [Fact]
+    public void AnOptionLeadingStraightToOptionsShowsTheirButtonsAndAnEndNodeTakesALink()
+    {
+        var first = ScriptableObject.CreateInstance<Options>();
+        var second = ScriptableObject.CreateInstance<Options>();
+        var end = ScriptableObject.CreateInstance<EndNode>();
+        first.options.Add("问路");
+        second.options.Add("道谢");
+        end.nextGraph = "intro";
+        first.AddOutputPort("options 0").Connect(second.GetInputPort("In"));
+        second.AddOutputPort("options 0").Connect(end.GetInputPort("In"));
+        Do("click 开始");
+        MainProgram.Instance.eventMgr.TriggerEvent<Node>("setCurrentNode", first);
+        MainProgram.Instance.eventMgr.TriggerEvent("PlayNode");
+        Do("click 问路", "click 道谢");
+        Assert.Contains("触发事件: triggerend", logs);
     }
 
     [Fact]

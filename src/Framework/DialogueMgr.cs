@@ -141,18 +141,19 @@ public class DialogueMgr : Mgr
     }
     /// <summary>
     /// The sibling index of the clicked button picks the "options N" port, so button order must
-    /// match option order. An unconnected port only clears the buttons.
+    /// match option order. The buttons are cleared before the next node plays, so an Options node
+    /// keeps its own; an unconnected port only clears them.
     /// </summary>
     void OnSelect(Options options, GameObject button)
     {
         var index = button.GetComponentInChildren<Button>().transform.GetSiblingIndex();
         var nextNodePort = options.GetOutputPort($"options {index}");
+        MainProgram.Instance.eventMgr.TriggerEvent("cleanButton");
         if (nextNodePort.IsConnected)
         {
             MainProgram.Instance.eventMgr.TriggerEvent<Node>("setCurrentNode", nextNodePort.Connection.node);
             MainProgram.Instance.eventMgr.TriggerEvent("PlayNode");
         }
-        MainProgram.Instance.eventMgr.TriggerEvent("cleanButton");
     }
     /// <summary>
     /// 获取起始节点
