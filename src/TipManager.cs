@@ -10,9 +10,6 @@ public partial class TipManager : MonoBehaviour
     // 显示提示
     public void ShowTip(string content)
     {
-        // 获取UI容器
-        Canvas canvas = tipCanvas.GetComponent<Canvas>();
-
         RectTransform panelRect = tipCanvas.GetComponent<RectTransform>();
         // Width is 20 units per character, and the height is kept. Example: 12 characters give
         // 240. Newlines count as characters.

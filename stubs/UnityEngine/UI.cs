@@ -104,10 +104,6 @@ namespace UnityEngine.UI
     {
         public UnityEvent onClick = new UnityEvent();
     }
-
-    public class CanvasScaler : EventSystems.UIBehaviour
-    {
-    }
 }
 
 namespace UnityEngine

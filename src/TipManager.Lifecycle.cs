@@ -1,7 +1,6 @@
 using UnityEngine;
 using TMPro;
 using Framework;
-using static UnityEngine.UI.CanvasScaler;
 
 /// <summary>
 /// Global tooltip owner that also toggles the flow and equip panels when the matching events fire.
