@@ -27,7 +27,7 @@ public class GlobalSettleState : BaseTurnState
         if (fsmManager.npc.dialogues[fsmManager.npc.turnIndex].equipCheck)
         {
             fsmManager.npc.dialogues[fsmManager.npc.turnIndex].equipCheck = false;
-            bool isEmpty = false;
+            bool hasReward = false;
             //把奖励装备放入背包
             foreach (var equip in fsmManager.npc.dialogues[fsmManager.npc.turnIndex].rewardEquips)
             {
@@ -35,13 +35,13 @@ public class GlobalSettleState : BaseTurnState
                 {
                     // The flag is true when some reward is non-null; it only decides whether the
                     // reward panel shows.
-                    isEmpty = true;
+                    hasReward = true;
                     // Empty entries stay out of the bag and the reward list.
                     fsmManager.data.addEquipmentBag(equip);
                 }
                 fsmManager.rewardPtext.text = string.Join("\n", fsmManager.npc.dialogues[fsmManager.npc.turnIndex].rewardEquips.Where(equip => equip).Select(equip => equip.equipName));  
             }
-            if (isEmpty)
+            if (hasReward)
             {
                 fsmManager.rewardPanel.SetActive(true);
             }

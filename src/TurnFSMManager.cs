@@ -116,11 +116,11 @@ public class TurnFSMManager : MonoBehaviour
         CurrentState?.OnEnterState();
 
         // 清除选项图标
-        foreach (Transform transform in OptionIconParent)
+        foreach (Transform icon in OptionIconParent)
         {
             // Option icons from the previous state are removed on every switch, after the new
             // state entered.
-            Destroy(transform.gameObject);
+            Destroy(icon.gameObject);
         }
 
         // 日志

@@ -11,7 +11,7 @@ public class imgConfig : MonoBehaviour
     public DialogManager.imgTag imgtag;
     [SerializeField] public Image image;
 
-    private bool tag;
+    private bool isCg;
 
     public Ease fadeEase = Ease.Linear;
 
@@ -20,7 +20,7 @@ public class imgConfig : MonoBehaviour
         MainProgram.Instance.eventMgr.AddListener<bool>("set_active", set_active);
         image = GetComponent<Image>();
         // The enum order maps avater to false and cg to true.
-        tag = Convert.ToBoolean((int)imgtag);
+        isCg = Convert.ToBoolean((int)imgtag);
     }
 
     private void OnEnable()
@@ -37,17 +37,17 @@ public class imgConfig : MonoBehaviour
     {
         if (flag) // ac
         {
-            image.enabled = tag; // 立即改变图像显示状态
+            image.enabled = isCg; // 立即改变图像显示状态
             // Fades to alpha 1 for cg and 0 for avater, matching the enabled state just set.
             image.DOFade((int)imgtag, .1f).SetEase(fadeEase);
         }
         else // deac
         {
 
-            image.enabled = !tag; // 立即改变图像显示状态
+            image.enabled = !isCg; // 立即改变图像显示状态
             // Deactivation inverts this: avater is enabled and fades to 1, while cg is disabled
             // and fades to 0.
-            image.DOFade(Convert.ToInt32(!tag), .1f).SetEase(fadeEase);
+            image.DOFade(Convert.ToInt32(!isCg), .1f).SetEase(fadeEase);
 
         }
 

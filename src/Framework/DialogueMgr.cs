@@ -115,10 +115,10 @@ public class DialogueMgr : Mgr
     /// </summary>
     public void playContent(Content content, int index)
     {
-        var tmp = content.Dialogues[index].Split(':');
-        DialogManager.instance.Name.text = tmp[0];
-        DialogManager.instance.Characterimage[int.Parse(tmp[2])].image.sprite = GetCharacterImg(tmp[1]);
-        DialogManager.instance.Text.text = tmp[3];
+        var fields = content.Dialogues[index].Split(':');
+        DialogManager.instance.Name.text = fields[0];
+        DialogManager.instance.Characterimage[int.Parse(fields[2])].image.sprite = GetCharacterImg(fields[1]);
+        DialogManager.instance.Text.text = fields[3];
     }
 
     /// <summary>
@@ -248,12 +248,12 @@ public class DialogueMgr : Mgr
     public NodeGraph GetGraph(string GraphName)
     {
         
-        var grpah= MainProgram.Instance.aBloaderMgr.getAsset("dia", GraphName) as NodeGraph;
+        var graph= MainProgram.Instance.aBloaderMgr.getAsset("dia", GraphName) as NodeGraph;
             
-        if (grpah != null)
+        if (graph != null)
         {
             Debug.Log("找到" + GraphName);
-            return grpah;
+            return graph;
         }
         else
         {
