@@ -66,7 +66,7 @@ public class DialogManager : MonoBehaviour
         // Ten hidden option buttons are made up front. cleanButton hides every child of
         // buttonpanel, so these are hidden along with any others.
         button = new GameObject[10];
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < button.Length; i++)
         {
             button[i] = createButton();
         }

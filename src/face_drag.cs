@@ -85,11 +85,9 @@ public class face_drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
         // frame.
         DragRangeLimit();
         // 禁用射线检测
-        GetComponent<CanvasGroup>().blocksRaycasts = false;
-
         // Raycasts are disabled so the pointer ray passes through the dragged card and hits what
         // is underneath at drop time.
-        GameObject drop = eventData.pointerCurrentRaycast.gameObject;
+        GetComponent<CanvasGroup>().blocksRaycasts = false;
     }
 
     public void OnEndDrag(PointerEventData eventData)

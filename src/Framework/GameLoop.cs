@@ -46,7 +46,7 @@ public class GameLoop : MonoBehaviour
         // so each event gets only one handler.
         if (_instance == null)
         {
-            _instance=this.GetComponent<GameLoop>();
+            _instance=this;
         }
         else if (_instance != this)
         {

@@ -89,7 +89,6 @@ public class GameSLMgr : Mgr
         player.GameDate = saveData.Date;
         player.GraphName = saveData.GraphName;
         player.graphNode = saveData.graphNode;
-        player.DialogIndex = saveData.DialogIndex;
     }
 
     private string GetSavePath(int index)
